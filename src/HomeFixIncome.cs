@@ -1,0 +1,144 @@
+using System;
+using System.Web;
+using System.Xml;
+using System.Xml.Xsl;
+using Microsoft.CSharp;
+using com.entree.kernel;
+using com.entree.utility;
+using com.entree.elrono.globalSys;
+
+namespace com.entree.elrono.Home
+{
+	/// <summary>
+	/// Same as the macro section but limited to the single product code sysUtil.FixIncomeReport.
+	/// </summary>
+	public class HomeFixIncome : entreeBO{
+   
+		public override void infoPreDispatch(XmlNode nd, string clipid)
+		{
+			utility sysUtil=new utility(db,ocm);
+			XmlNode where=oXML.selectNode(".//View/SQL/Where",nd);
+
+			string strWhere="";
+ 
+			//period
+			string browse_period=ocm.Session("browse_period"); //month
+			// Any non-integer period is reset to "0" before it is concatenated into dateadd.
+			if(browse_period.Equals(""))
+				browse_period="0";
+			int periodMonths;
+			if(!int.TryParse(browse_period, out periodMonths))
+				browse_period="0";
+
+			//permission
+			string grpId=ocm.Session("groupid");
+			db.Execute("Select product_code from ewpi_product_usergroup where ugid='"+SqlText(grpId)+"';");
+	
+			string temp="";
+			// An empty product list gives "1=0", so a group without products sees no reports.
+			if(db.next()){
+				temp = temp+ " ed.product_code='"+SqlText(db.rs(1))+ "'";
+				while(db.next()){
+					temp = temp+" Or ed.product_code='"+SqlText(db.rs(1))+"'";
+				}
+			}
+
+			if(!temp.Equals(""))
+				strWhere= strWhere+ " ("+temp+") ";
+			else
+				strWhere+=" 1=0 ";
+
+			//product
+			strWhere = strWhere+ " and ed.product_code='"+sysUtil.FixIncomeReport+"' and ed.doc_active='Y' and dateadd(m ,-"+browse_period+", getdate())<=rpt_date";
+
+
+			//language
+			if(sysUtil.currLang.Equals("E"))			
+				strWhere+=" and ed.lang='E' ";
+			else
+				strWhere+=" and ed.lang='C' ";
+
+			where.InnerText=strWhere;
+
+
+		}
+		
+	  
+		public override void infoPostDispatch(XmlNode nd, string clipid)
+		{
+			utility sysUtil=new utility(db,ocm);
+			translation trans=new translation(ocm,db);
+
+			XmlNode idNode=oXML.selectNode(".//View/Data/Row",nd);
+
+			// A missing first row removes the section; the caption is still set afterwards on
+			// whatever node is then selected.
+			if(idNode==null){//nohit
+
+				XmlNode tblNode=oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeFixIncome']",nd);
+				oXML.removeNode();
+			}
+
+			XmlNode tblNode1=oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeFixIncome']",nd);
+			oXML.setAttr("cp","<table border=0 width=100%><tr><td align=left class=section>"+trans.getValue("home","Latest Fixed Income Reports")+"</td><td align=right class=homeTitleMore><a href=\"javascript:moreReports('"+sysUtil.FixIncomeReport+"')\">"+trans.getValue("home","more")+"</a></td></tr></table>");
+
+			foreach(XmlNode dataRow in oXML.selectNodes(".//View/Data/Row",nd)){
+
+				XmlNode bilingnode=oXML.selectNode("Col[2]",dataRow);
+				XmlNode titlenode=oXML.selectNode("Col[1]",dataRow);
+
+				string titlein=oXML.getAttr("value",bilingnode);
+				string titlenodes=oXML.getAttr("value",titlenode);
+
+				// Title and language values are pipe-separated per language; fewer parts than
+				// indexed throws.
+				string[] titles=titlenodes.Split('|');
+				string[] lang=titlein.Split('|');
+
+				string strTitle = "";
+				// An English report keeps 65 characters, Chinese ones 35, before " ..." is added.
+				if(lang[0].Equals("English")){
+					strTitle =titles[0];
+					if(strTitle.Length>65)strTitle=strTitle.Substring(0,65)+" ...";
+				
+				}else if(sysUtil.currLang.Equals("TC")){
+					strTitle =titles[1];
+					if(strTitle.Length>35)strTitle=strTitle.Substring(0,35)+" ...";
+
+				}else{
+					strTitle =titles[0];
+					if(strTitle.Length>35)strTitle=strTitle.Substring(0,35)+" ...";
+				}
+
+				oXML.setAttr("value", strTitle, titlenode);
+
+					
+				if(sysUtil.currLang.Equals("E") || sysUtil.currLang.Equals("SC")){
+					if(sysUtil.currLang.Equals("E")){
+						oXML.setAttr("value",lang[0],bilingnode);
+					}else{//sc
+						oXML.setAttr("value",lang[2],bilingnode);
+					}
+				}else{
+					oXML.setAttr("value",lang[1],bilingnode);
+				}
+
+				//view report link
+				XmlNode dtNode=oXML.selectNode("Col[5]",dataRow);
+				XmlNode viewNode=oXML.selectNode("Col[4]",dataRow);
+				// The document ID is taken from Col[5] before that column becomes the download
+				// anchor.
+				string docid=oXML.getAttr("value",dtNode);
+				oXML.setAttr("value","<a href=\"downloaddoc.aspx?docid="+docid+"&action=download\">"+trans.getValue("search","download")+"</a>",dtNode);
+				oXML.setAttr("value",trans.getValue("search","view"),viewNode);
+				oXML.setAttr("href","javascript:dlDoc('"+docid+"','view')",titlenode);
+
+			}//for
+		}//end postinfo
+
+		private static string SqlText(object value)
+		{
+			return Convert.ToString(value).Replace("'","''");
+		}
+	}
+}
