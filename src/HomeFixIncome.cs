@@ -16,7 +16,7 @@ namespace com.entree.elrono.Home
    
 		public override void infoPreDispatch(XmlNode nd, string clipid)
 		{
-			utility sysUtil=new utility(db,ocm);
+			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			XmlNode where=oXML.selectNode(".//View/SQL/Where",nd);
 
 			string strWhere="";
@@ -66,7 +66,7 @@ namespace com.entree.elrono.Home
 	  
 		public override void infoPostDispatch(XmlNode nd, string clipid)
 		{
-			utility sysUtil=new utility(db,ocm);
+			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			translation trans=new translation(ocm,db);
 
 			XmlNode idNode=oXML.selectNode(".//View/Data/Row",nd);

@@ -21,7 +21,7 @@ namespace com.entree.elrono.Home  {
 
 		public override void infoPostDispatch(XmlNode nd, string clipid)
 		{
-			utility sysUtil=new utility(db,ocm);
+			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			translation trans=new translation(ocm,db);
 
 			DB db1=new DB(ocm);
@@ -187,8 +187,7 @@ namespace com.entree.elrono.Home  {
 		
 			if(!isOperator){
 				strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left width=8><IMG height=10 alt=\"\" src=\"../images/dalrerel/bullet2.png\" align=\"top\" ></TD>";
-				// The link text is the FAQ label but the popup opens the contact page URL.
-				strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:htmlpopup('"+contactUs_url+"')\" class=bls>"+trans.getValue("home","FAQ")+"</A></TD></TR>";		
+				strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:htmlpopup('"+FAQ_url+"')\" class=bls>"+trans.getValue("home","FAQ")+"</A></TD></TR>";		
 			}
 
 			strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left width=8><IMG height=10 alt=\"\" src=\"../images/dalrerel/bullet2.png\" align=\"top\" ></TD>";

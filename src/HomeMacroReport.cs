@@ -19,7 +19,7 @@ namespace com.entree.elrono.Home  {
 		{
 
 
-			utility sysUtil=new utility(db,ocm);
+			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			XmlNode wwhere=oXML.selectNode(".//View/SQL/Where",nd);
 
 			//condition search
@@ -72,7 +72,7 @@ namespace com.entree.elrono.Home  {
 		public override void infoPostDispatch(XmlNode nd, string clipid)
 		{
 			
-			utility sysUtil=new utility(db,ocm);
+			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			translation trans=new translation(ocm,db);
 
 			XmlNode idNode=oXML.selectNode(".//View/Data/Row",nd);

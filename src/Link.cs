@@ -22,7 +22,7 @@ namespace com.entree.elrono.Home
 
 		public override void infoPostDispatch(XmlNode nd, string clipid)
 		{
-			utility sysUtil=new utility(db,ocm);
+			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			translation trans=new translation(ocm,db);
 			DB db1=new DB(ocm);
 
