@@ -6,7 +6,7 @@ namespace com.entree.kernel
 {
 	public class PageXml
 	{
-		public readonly XmlDocument page;
+		private readonly XmlDocument page;
 		private XmlNode current;
 
 		public PageXml(XmlDocument page)
