@@ -75,7 +75,7 @@ namespace com.entree.kernel
 			return rs(Array.FindIndex(names, n => n.Equals(column, StringComparison.OrdinalIgnoreCase)) + 1);
 		}
 
-		// Column names and values of the last result, for the host that writes the section's rows.
+		// Column names of the last result, for the host that writes the section's rows.
 		public string[] columns() { return names; }
 	}
 }

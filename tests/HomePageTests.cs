@@ -55,11 +55,15 @@ insert into _en_application values ('A7','Non Tradable Share Reform');";
 			return page.SelectNodes("//Section[@id='" + section + "']/View/Data/Row");
 		}
 
-		// The document ids of a section's rows, read back from the view link on Col[1].
+		// A row's document id, read back from the view link on Col[1].
+		static string DocId(XmlNode row)
+		{
+			return row.SelectSingleNode("Col[1]/@href").Value.Split('\'')[1];
+		}
+
 		static string Ids(XmlDocument page, string section)
 		{
-			return string.Join(",", Rows(page, section).Cast<XmlNode>()
-				.Select(r => r.SelectSingleNode("Col[1]/@href").Value.Split('\'')[1]).OrderBy(id => id));
+			return string.Join(",", Rows(page, section).Cast<XmlNode>().Select(DocId).OrderBy(id => id));
 		}
 
 		static string Value(XmlDocument page, string xpath)
@@ -79,7 +83,7 @@ insert into _en_application values ('A7','Non Tradable Share Reform');";
 			XmlDocument page = Render(Documents);
 			Assert.Equal("E-company,E-company_co", Ids(page, "companyReport"));
 			XmlNode row = Rows(page, "companyReport")[0];
-			string id = row.SelectSingleNode("Col[1]/@href").Value.Split('\'')[1];
+			string id = DocId(row);
 			Assert.Equal("Results of the year beat expectations as rental income grows acro ...", row.SelectSingleNode("Col[1]/@value").Value);
 			Assert.Equal("javascript:dlDoc('" + id + "','view')", row.SelectSingleNode("Col[1]/@href").Value);
 			Assert.Equal("English", row.SelectSingleNode("Col[2]/@value").Value);
@@ -174,7 +178,7 @@ from (values ('now-company','company','+1 days'), ('past-company','company','-1 
 					Assert.NotEmpty(Rows(page, section));
 					foreach (XmlNode row in Rows(page, section))
 					{
-						Assert.StartsWith(lang.Equals("E") ? "E-" : "C-", row.SelectSingleNode("Col[1]/@href").Value.Split('\'')[1]);
+						Assert.StartsWith(lang.Equals("E") ? "E-" : "C-", DocId(row));
 						Assert.Equal(lang.Equals("E") ? "Results of the year beat expectations as rental income grows acro ..."
 							: lang.Equals("TC") ? "中期業績勝預期，租金收入上升帶動盈利增長，維持買入評級，目標價上調百分 ..."
 							: "Results of the year beat expectatio ...",
