@@ -213,7 +213,7 @@ namespace com.entree.elrono.Home
             XmlNode nd_report = oXML.selectNode("//Section[@class='com.entree.elrono.Home.News']", nd);
             // Today's date is passed as dd/MM/yyyy to moreTodayReports. The client side has to
             // parse the same layout.
-            String stToday = DateTime.Today.ToString("dd/MM/yyyy");
+            String stToday = DateTime.Today.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             oXML.setAttr("cp", "<table name=hometablelist border=0 width=100%><tr><td align=left class=section>"
                 + oTrans.getValue("home", "publications")
                 + "</td><td align=right class=homeTitleMore><a class=\"homeTitleMore\" href=\"javascript:moreTodayReports('"

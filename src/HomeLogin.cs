@@ -134,7 +134,7 @@ namespace com.entree.elrono.Home  {
 
 
 			//set last login  - today
-			string today=System.DateTime.Today.ToString("dd/MM/yyyy");  
+			string today=System.DateTime.Today.ToString("dd/MM/yyyy",System.Globalization.CultureInfo.InvariantCulture);  
 			// Date is the server's local day in dd/MM/yyyy, e.g. 5 March 2024 gives "05/03/2024".
 			oXML.selectNode("//Field[@id='v.date']");
 			oXML.setAttr("value",today);

@@ -93,8 +93,7 @@ namespace com.entree.elrono.Home
   
 				strLink2Block+="</TD></TR><TR class=bls_tr><TD vAlign=top align=left height=30>&nbsp; </TD> </Tr>";
 				strLink2Block+="</TBODY></TABLE>";
-				// Opens the table that the Lower-Right block closes; if that block has no rows,
-				// this table stays unclosed.
+				// Opens the table that is closed after the Lower-Right block.
 				strLink2Block+="<TABLE border=0 CELLPADDING=0 CELLSPACING=5><TBODY>";
 			}
 
@@ -132,11 +131,10 @@ namespace com.entree.elrono.Home
 						}
 					}
 				}
-				strLink2Block+="</TBODY></TABLE>";
 			}
+			strLink2Block+="</TBODY></TABLE>";
 
-			// Writes to the v.link2 field selected at the start; an empty configuration leaves
-			// only the opening table tag.
+			// Writes to the v.link2 field selected at the start.
 			oXML.setAttr("value",strLink2Block);
 		}
 
