@@ -68,11 +68,11 @@ namespace com.entree.elrono.Home
 
 			if(nd_rows==null)
 			{ 
-				XmlNode ndSec = oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeCompanyReport']",nd); 
+				oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeCompanyReport']",nd); 
 				oXML.removeNode();
 			}
 
-			XmlNode nd_report = oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeCompanyReport']",nd);
+			oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeCompanyReport']",nd);
 
 			oXML.setAttr("cp",	         "<table border=0 width=100%><tr><td align=left class=section>"
 				+ oTrans.getValue("home","Latest Company Reports")
@@ -83,54 +83,54 @@ namespace com.entree.elrono.Home
 			
 			foreach(XmlNode nd_row in oXML.selectNodes(".//View/Data/Row",nd))
 			{
-				XmlNode nd_title = oXML.selectNode("Col[2]",nd_row);
-				XmlNode nd_Trans = oXML.selectNode("Col[1]",nd_row);
+				XmlNode nd_lang = oXML.selectNode("Col[2]",nd_row);
+				XmlNode nd_title = oXML.selectNode("Col[1]",nd_row);
 
+				String strLang= oXML.getAttr("value",nd_lang);
 				String strTitle= oXML.getAttr("value",nd_title);
-				String strTrans= oXML.getAttr("value",nd_Trans);
 
 				// Col[1] and Col[2] hold several '|' separated language variants. The index picked
 				// below depends on currLang, so each value needs as many parts as the index used,
 				// or the lookup throws.
-				String[] empTrans=strTrans.Split('|');
-				String[] empTitle=strTitle.Split('|');
+				String[] titles=strTitle.Split('|');
+				String[] langs=strLang.Split('|');
 
-				string midTitle="";
-				// Rows whose first title part is "English" are cut at 65 characters, the rest at
+				string displayTitle="";
+				// Rows whose first language part is "English" are cut at 65 characters, the rest at
 				// 35, both with " ..." added. For example, an 80 character English title becomes
 				// 65 + 4 = 69 characters.
-				if(empTitle[0].Equals("English"))
+				if(langs[0].Equals("English"))
 				{
-					midTitle=empTrans[0];
-                    if (midTitle.Length > 65) midTitle = midTitle.Substring(0, 65) + " ...";
+					displayTitle=titles[0];
+                    if (displayTitle.Length > 65) displayTitle = displayTitle.Substring(0, 65) + " ...";
 				}
 				else
 				{
 					if( oUtility.currLang.Equals("TC") ) 
 					{	
-						midTitle=empTrans[1]; 
-                        if (midTitle.Length > 35) midTitle = midTitle.Substring(0, 35) + " ...";
+						displayTitle=titles[1]; 
+                        if (displayTitle.Length > 35) displayTitle = displayTitle.Substring(0, 35) + " ...";
 					}
 					else 
-					{	midTitle=empTrans[0]; 
-                        if (midTitle.Length > 35) midTitle = midTitle.Substring(0, 35) + " ...";
+					{	displayTitle=titles[0]; 
+                        if (displayTitle.Length > 35) displayTitle = displayTitle.Substring(0, 35) + " ...";
 					}
 				}
                 // Col[1] now holds the shortened display title. The full split values were read
                 // above, so the overwrite loses nothing needed later.
-                oXML.setAttr("value", midTitle, nd_Trans);
+                oXML.setAttr("value", displayTitle, nd_title);
                 
 
-				// E shows title part 0, SC part 2, and any other language part 1.
+				// E shows language part 0, SC part 2, and any other language part 1.
 				if(oUtility.currLang.Equals("E") || oUtility.currLang.Equals("SC")) 
 				{
 					if(oUtility.currLang.Equals("E"))
-						oXML.setAttr("value",empTitle[0],nd_title);
+						oXML.setAttr("value",langs[0],nd_lang);
 					else
-						oXML.setAttr("value",empTitle[2],nd_title);	
+						oXML.setAttr("value",langs[2],nd_lang);	
 				}
 				else
-					oXML.setAttr("value",empTitle[1],nd_title);	
+					oXML.setAttr("value",langs[1],nd_lang);	
 				
 
 				XmlNode nd_download = oXML.selectNode("Col[5]",nd_row);
@@ -141,7 +141,7 @@ namespace com.entree.elrono.Home
 				String docid=oXML.getAttr("value",nd_download);
 				oXML.setAttr("value","<a href=\"downloaddoc.aspx?docid="+docid+"&action=download\">"+oTrans.getValue("search","download")+"</a>",nd_download) ;
 				oXML.setAttr("value", oTrans.getValue("search","view"),nd_view);
-				oXML.setAttr("href","javascript:dlDoc('"+docid+"','view')",nd_Trans);
+				oXML.setAttr("href","javascript:dlDoc('"+docid+"','view')",nd_title);
 			}
 		}
 
@@ -206,11 +206,11 @@ namespace com.entree.elrono.Home
 
             if (nd_rows == null)
             {
-                XmlNode ndSec = oXML.selectNode("//Section[@class='com.entree.elrono.Home.News']", nd);
+                oXML.selectNode("//Section[@class='com.entree.elrono.Home.News']", nd);
                 oXML.removeNode();
             }
 
-            XmlNode nd_report = oXML.selectNode("//Section[@class='com.entree.elrono.Home.News']", nd);
+            oXML.selectNode("//Section[@class='com.entree.elrono.Home.News']", nd);
             // Today's date is passed as dd/MM/yyyy to moreTodayReports. The client side has to
             // parse the same layout.
             String stToday = DateTime.Today.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
@@ -225,51 +225,51 @@ namespace com.entree.elrono.Home
 
             foreach (XmlNode nd_row in oXML.selectNodes(".//View/Data/Row", nd))
             {
-                XmlNode nd_title = oXML.selectNode("Col[2]", nd_row);
-                XmlNode nd_Trans = oXML.selectNode("Col[1]", nd_row);
+                XmlNode nd_lang = oXML.selectNode("Col[2]", nd_row);
+                XmlNode nd_title = oXML.selectNode("Col[1]", nd_row);
 
+                String strLang = oXML.getAttr("value", nd_lang);
                 String strTitle = oXML.getAttr("value", nd_title);
-                String strTrans = oXML.getAttr("value", nd_Trans);
 
                 // Same '|' layout as the report sections. Missing parts make the index lookups
                 // below throw.
-                String[] empTrans = strTrans.Split('|');
-                String[] empTitle = strTitle.Split('|');
+                String[] titles = strTitle.Split('|');
+                String[] langs = strLang.Split('|');
 
-                string midTitle = "";
+                string displayTitle = "";
                 // English titles are cut at 65 characters, others at 35, and " ..." is added.
-                if (empTitle[0].Equals("English"))
+                if (langs[0].Equals("English"))
                 {
-                    midTitle = empTrans[0];
-                    if (midTitle.Length > 65) midTitle = midTitle.Substring(0, 65) + " ...";
+                    displayTitle = titles[0];
+                    if (displayTitle.Length > 65) displayTitle = displayTitle.Substring(0, 65) + " ...";
                 }
                 else
                 {
                     if (oUtility.currLang.Equals("TC"))
                     {
-                        midTitle = empTrans[1];
-                        if (midTitle.Length > 35) midTitle = midTitle.Substring(0, 35) + " ...";
+                        displayTitle = titles[1];
+                        if (displayTitle.Length > 35) displayTitle = displayTitle.Substring(0, 35) + " ...";
                     }
                     else
                     {
-                        midTitle = empTrans[0];
-                        if (midTitle.Length > 35) midTitle = midTitle.Substring(0, 35) + " ...";
+                        displayTitle = titles[0];
+                        if (displayTitle.Length > 35) displayTitle = displayTitle.Substring(0, 35) + " ...";
                     }
 
                 }
 
-                oXML.setAttr("value", midTitle, nd_Trans);
+                oXML.setAttr("value", displayTitle, nd_title);
 
-                // E shows title part 0, SC part 2, and anything else part 1.
+                // E shows language part 0, SC part 2, and anything else part 1.
                 if (oUtility.currLang.Equals("E") || oUtility.currLang.Equals("SC"))
                 {
                     if (oUtility.currLang.Equals("E"))
-                        oXML.setAttr("value", empTitle[0], nd_title);
+                        oXML.setAttr("value", langs[0], nd_lang);
                     else
-                        oXML.setAttr("value", empTitle[2], nd_title);
+                        oXML.setAttr("value", langs[2], nd_lang);
                 }
                 else
-                    oXML.setAttr("value", empTitle[1], nd_title);
+                    oXML.setAttr("value", langs[1], nd_lang);
 
 
                 XmlNode nd_download = oXML.selectNode("Col[5]", nd_row);
@@ -279,7 +279,7 @@ namespace com.entree.elrono.Home
                 String docid = oXML.getAttr("value", nd_download);
                 oXML.setAttr("value", "<a href=\"downloaddoc.aspx?docid=" + docid + "&action=download\">" + oTrans.getValue("search", "download") + "</a>", nd_download);
                 oXML.setAttr("value", oTrans.getValue("search", "view"), nd_view);
-                oXML.setAttr("href", "javascript:dlDoc('" + docid + "','view')", nd_Trans);
+                oXML.setAttr("href", "javascript:dlDoc('" + docid + "','view')", nd_title);
             }
         }
     }
@@ -337,11 +337,11 @@ namespace com.entree.elrono.Home
 
 			if(nd_rows==null)
 			{ 
-				XmlNode ndSec = oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeIndustryReport']",nd); 
+				oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeIndustryReport']",nd); 
 				oXML.removeNode();
 			}
 
-			XmlNode nd_report = oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeIndustryReport']",nd);
+			oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeIndustryReport']",nd);
 
 			oXML.setAttr("cp",	         "<table border=0 width=100%><tr><td align=left class=section>"
 				+ oTrans.getValue("home","Latest Industry Reports")
@@ -352,49 +352,49 @@ namespace com.entree.elrono.Home
 
 			foreach(XmlNode nd_row in oXML.selectNodes(".//View/Data/Row",nd))
 			{
-				XmlNode nd_title = oXML.selectNode("Col[2]",nd_row);
-				XmlNode nd_Trans = oXML.selectNode("Col[1]",nd_row);
+				XmlNode nd_lang = oXML.selectNode("Col[2]",nd_row);
+				XmlNode nd_title = oXML.selectNode("Col[1]",nd_row);
 
+				String strLang= oXML.getAttr("value",nd_lang);
 				String strTitle= oXML.getAttr("value",nd_title);
-				String strTrans= oXML.getAttr("value",nd_Trans);
 
 				// These parts must exist for the indexes chosen by currLang.
-				String[] empTrans=strTrans.Split('|');
-				String[] empTitle=strTitle.Split('|');
+				String[] titles=strTitle.Split('|');
+				String[] langs=strLang.Split('|');
 
-				string midTitle="";
+				string displayTitle="";
 				// English titles are cut at 65 characters, others at 35.
-				if(empTitle[0].Equals("English"))
+				if(langs[0].Equals("English"))
 				{
-					midTitle=empTrans[0];
-                    if (midTitle.Length > 65) midTitle = midTitle.Substring(0, 65) + " ...";
+					displayTitle=titles[0];
+                    if (displayTitle.Length > 65) displayTitle = displayTitle.Substring(0, 65) + " ...";
 				}
 				else
 				{
 					if( oUtility.currLang.Equals("TC") ) 
 					{	
-						midTitle=empTrans[1]; 
-                        if (midTitle.Length > 35) midTitle = midTitle.Substring(0, 35) + " ...";
+						displayTitle=titles[1]; 
+                        if (displayTitle.Length > 35) displayTitle = displayTitle.Substring(0, 35) + " ...";
 					}
 					else 
-					{	midTitle=empTrans[0];
-                        if (midTitle.Length > 35) midTitle = midTitle.Substring(0, 35) + " ...";
+					{	displayTitle=titles[0];
+                        if (displayTitle.Length > 35) displayTitle = displayTitle.Substring(0, 35) + " ...";
 					}
 
 				}
-                oXML.setAttr("value", midTitle, nd_Trans);
+                oXML.setAttr("value", displayTitle, nd_title);
 
 
-				// E shows title part 0, SC part 2, and others part 1.
+				// E shows language part 0, SC part 2, and others part 1.
 				if(oUtility.currLang.Equals("E") || oUtility.currLang.Equals("SC")) 
 				{
 					if(oUtility.currLang.Equals("E"))
-						oXML.setAttr("value",empTitle[0],nd_title);
+						oXML.setAttr("value",langs[0],nd_lang);
 					else
-						oXML.setAttr("value",empTitle[2],nd_title);	
+						oXML.setAttr("value",langs[2],nd_lang);	
 				}
 				else
-					oXML.setAttr("value",empTitle[1],nd_title);	
+					oXML.setAttr("value",langs[1],nd_lang);	
 				
 
 				XmlNode nd_download = oXML.selectNode("Col[5]",nd_row);
@@ -404,7 +404,7 @@ namespace com.entree.elrono.Home
 				String docid=oXML.getAttr("value",nd_download);
 				oXML.setAttr("value","<a href=\"downloaddoc.aspx?docid="+docid+"&action=download\">"+oTrans.getValue("search","download")+"</a>",nd_download) ;
 				oXML.setAttr("value", oTrans.getValue("search","view"),nd_view);
-				oXML.setAttr("href","javascript:dlDoc('"+docid+"','view')",nd_Trans);
+				oXML.setAttr("href","javascript:dlDoc('"+docid+"','view')",nd_title);
 			}
 		}
 
