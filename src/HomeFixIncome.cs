@@ -34,17 +34,17 @@ namespace com.entree.elrono.Home
 			string grpId=ocm.Session("groupid");
 			db.Execute("Select product_code from ewpi_product_usergroup where ugid='"+SqlText(grpId)+"';");
 	
-			string temp="";
+			string productList="";
 			// An empty product list gives "1=0", so a group without products sees no reports.
 			if(db.next()){
-				temp = temp+ " ed.product_code='"+SqlText(db.rs(1))+ "'";
+				productList = productList+ " ed.product_code='"+SqlText(db.rs(1))+ "'";
 				while(db.next()){
-					temp = temp+" Or ed.product_code='"+SqlText(db.rs(1))+"'";
+					productList = productList+" Or ed.product_code='"+SqlText(db.rs(1))+"'";
 				}
 			}
 
-			if(!temp.Equals(""))
-				strWhere= strWhere+ " ("+temp+") ";
+			if(!productList.Equals(""))
+				strWhere= strWhere+ " ("+productList+") ";
 			else
 				strWhere+=" 1=0 ";
 
@@ -69,31 +69,31 @@ namespace com.entree.elrono.Home
 			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			translation trans=new translation(ocm,db);
 
-			XmlNode idNode=oXML.selectNode(".//View/Data/Row",nd);
+			XmlNode firstRow=oXML.selectNode(".//View/Data/Row",nd);
 
 			// A missing first row removes the section; the caption is still set afterwards on
 			// whatever node is then selected.
-			if(idNode==null){//nohit
+			if(firstRow==null){//nohit
 
-				XmlNode tblNode=oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeFixIncome']",nd);
+				oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeFixIncome']",nd);
 				oXML.removeNode();
 			}
 
-			XmlNode tblNode1=oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeFixIncome']",nd);
+			oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeFixIncome']",nd);
 			oXML.setAttr("cp","<table border=0 width=100%><tr><td align=left class=section>"+trans.getValue("home","Latest Fixed Income Reports")+"</td><td align=right class=homeTitleMore><a href=\"javascript:moreReports('"+sysUtil.FixIncomeReport+"')\">"+trans.getValue("home","more")+"</a></td></tr></table>");
 
 			foreach(XmlNode dataRow in oXML.selectNodes(".//View/Data/Row",nd)){
 
-				XmlNode bilingnode=oXML.selectNode("Col[2]",dataRow);
+				XmlNode langNode=oXML.selectNode("Col[2]",dataRow);
 				XmlNode titlenode=oXML.selectNode("Col[1]",dataRow);
 
-				string titlein=oXML.getAttr("value",bilingnode);
-				string titlenodes=oXML.getAttr("value",titlenode);
+				string langValue=oXML.getAttr("value",langNode);
+				string titleValue=oXML.getAttr("value",titlenode);
 
 				// Title and language values are pipe-separated per language; fewer parts than
 				// indexed throws.
-				string[] titles=titlenodes.Split('|');
-				string[] lang=titlein.Split('|');
+				string[] titles=titleValue.Split('|');
+				string[] lang=langValue.Split('|');
 
 				string strTitle = "";
 				// An English report keeps 65 characters, Chinese ones 35, before " ..." is added.
@@ -115,21 +115,21 @@ namespace com.entree.elrono.Home
 					
 				if(sysUtil.currLang.Equals("E") || sysUtil.currLang.Equals("SC")){
 					if(sysUtil.currLang.Equals("E")){
-						oXML.setAttr("value",lang[0],bilingnode);
+						oXML.setAttr("value",lang[0],langNode);
 					}else{//sc
-						oXML.setAttr("value",lang[2],bilingnode);
+						oXML.setAttr("value",lang[2],langNode);
 					}
 				}else{
-					oXML.setAttr("value",lang[1],bilingnode);
+					oXML.setAttr("value",lang[1],langNode);
 				}
 
 				//view report link
-				XmlNode dtNode=oXML.selectNode("Col[5]",dataRow);
+				XmlNode downloadNode=oXML.selectNode("Col[5]",dataRow);
 				XmlNode viewNode=oXML.selectNode("Col[4]",dataRow);
 				// The document ID is taken from Col[5] before that column becomes the download
 				// anchor.
-				string docid=oXML.getAttr("value",dtNode);
-				oXML.setAttr("value","<a href=\"downloaddoc.aspx?docid="+docid+"&action=download\">"+trans.getValue("search","download")+"</a>",dtNode);
+				string docid=oXML.getAttr("value",downloadNode);
+				oXML.setAttr("value","<a href=\"downloaddoc.aspx?docid="+docid+"&action=download\">"+trans.getValue("search","download")+"</a>",downloadNode);
 				oXML.setAttr("value",trans.getValue("search","view"),viewNode);
 				oXML.setAttr("href","javascript:dlDoc('"+docid+"','view')",titlenode);
 

@@ -20,7 +20,7 @@ namespace com.entree.elrono.Home  {
 
 
 			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
-			XmlNode wwhere=oXML.selectNode(".//View/SQL/Where",nd);
+			XmlNode where=oXML.selectNode(".//View/SQL/Where",nd);
 
 			//condition search
 			string strWhere="";
@@ -39,18 +39,18 @@ namespace com.entree.elrono.Home  {
 			string grpId=ocm.Session("groupid");
 			db.Execute("Select product_code from ewpi_product_usergroup where ugid='"+SqlText(grpId)+"';");
 
-			string temp="";
+			string productList="";
 			// The group's product codes become an OR list; a group with none gets "1=0" so no rows
 			// match.
 			if(db.next()){
-				temp = temp+ " ed.product_code='"+SqlText(db.rs(1))+ "'";
+				productList = productList+ " ed.product_code='"+SqlText(db.rs(1))+ "'";
 				while(db.next()){
-					temp = temp+" Or ed.product_code='"+SqlText(db.rs(1))+"'";
+					productList = productList+" Or ed.product_code='"+SqlText(db.rs(1))+"'";
 				}
 			}
 
-			if(!temp.Equals(""))
-				strWhere= strWhere+ " ("+temp+") ";
+			if(!productList.Equals(""))
+				strWhere= strWhere+ " ("+productList+") ";
 			else
 				strWhere+=" 1=0 ";
 			
@@ -65,7 +65,7 @@ namespace com.entree.elrono.Home  {
 				strWhere+=" and ed.lang='C' ";
 
 
-			wwhere.InnerText = strWhere;
+			where.InnerText = strWhere;
 			
 		}
 
@@ -75,31 +75,31 @@ namespace com.entree.elrono.Home  {
 			globalSys.utility sysUtil=new globalSys.utility(db,ocm);
 			translation trans=new translation(ocm,db);
 
-			XmlNode idNode=oXML.selectNode(".//View/Data/Row",nd);
+			XmlNode firstRow=oXML.selectNode(".//View/Data/Row",nd);
 
 			// With no rows the section is removed, but the caption code below still runs.
-			if(idNode==null){//nohit
+			if(firstRow==null){//nohit
 
-				XmlNode tblNode=oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeMacroReport']",nd);
+				oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeMacroReport']",nd);
 				oXML.removeNode();
 			}
 
-			XmlNode tblNode1=oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeMacroReport']",nd);
+			oXML.selectNode("//Section[@class='com.entree.elrono.Home.HomeMacroReport']",nd);
 			oXML.setAttr("cp","<table border=0 width=100%><tr><td align=left class=section>"+trans.getValue("home","Latest Macro and Strategy/Monthly Reports")+"</td><td align=right class=homeTitleMore><a href=\"javascript:moreReports('"+sysUtil.marcoStrategyReport+"')\">"+trans.getValue("home","more")+"</a></td></tr></table>");
 
 
 			foreach(XmlNode dataRow in oXML.selectNodes(".//View/Data/Row",nd)){
 
-				XmlNode bilingnode=oXML.selectNode("Col[2]",dataRow);
+				XmlNode langNode=oXML.selectNode("Col[2]",dataRow);
 				XmlNode titlenode=oXML.selectNode("Col[1]",dataRow);
 
-				string titlein=oXML.getAttr("value",bilingnode);
-				string titlenodes=oXML.getAttr("value",titlenode);
+				string langValue=oXML.getAttr("value",langNode);
+				string titleValue=oXML.getAttr("value",titlenode);
 
 				// Titles hold "English|Chinese" and the language column holds "English|TC|SC"
 				// names; a value without enough parts makes the index fail.
-				string[] titles=titlenodes.Split('|');
-				string[] lang=titlein.Split('|');
+				string[] titles=titleValue.Split('|');
+				string[] lang=langValue.Split('|');
 
 				string strTitle = "";
 				if(lang[0].Equals("English")){
@@ -122,19 +122,19 @@ namespace com.entree.elrono.Home  {
 					
 				if(sysUtil.currLang.Equals("E") || sysUtil.currLang.Equals("SC")){
 					if(sysUtil.currLang.Equals("E")){
-						oXML.setAttr("value",lang[0],bilingnode);
+						oXML.setAttr("value",lang[0],langNode);
 					}else{//sc
-						oXML.setAttr("value",lang[2],bilingnode);
+						oXML.setAttr("value",lang[2],langNode);
 					}
 				}else{
-					oXML.setAttr("value",lang[1],bilingnode);
+					oXML.setAttr("value",lang[1],langNode);
 				}
 
 				//view report link
-				XmlNode dtNode=oXML.selectNode("Col[5]",dataRow);
+				XmlNode downloadNode=oXML.selectNode("Col[5]",dataRow);
 				XmlNode viewNode=oXML.selectNode("Col[4]",dataRow);
-				string docid=oXML.getAttr("value",dtNode);
-				oXML.setAttr("value","<a href=\"downloaddoc.aspx?docid="+docid+"&action=download\">"+trans.getValue("search","download")+"</a>",dtNode);
+				string docid=oXML.getAttr("value",downloadNode);
+				oXML.setAttr("value","<a href=\"downloaddoc.aspx?docid="+docid+"&action=download\">"+trans.getValue("search","download")+"</a>",downloadNode);
 				oXML.setAttr("value",trans.getValue("search","view"),viewNode);
 				oXML.setAttr("href","javascript:dlDoc('"+docid+"','view')",titlenode);
 
