@@ -32,7 +32,7 @@ namespace com.entree.elrono.Home  {
 			string cname_sc="";
 
 			string username="";
-			string disclaimor_url="";
+			string disclaimer_url="";
 			string FAQ_url="";
 			string contactUs_url="";
 			string AboutUs_url="";
@@ -42,7 +42,7 @@ namespace com.entree.elrono.Home  {
 			string welcomeImg="";
 			string link_detail="";
 
-			ArrayList sqeuence=new ArrayList(); 
+			ArrayList sequence=new ArrayList(); 
 
 			//setting login userGroup
 			bool isOperator=false;
@@ -68,7 +68,7 @@ namespace com.entree.elrono.Home  {
 			if(sysUtil.currLang.Equals("E")){
 				username=firstname+" "+lastname;
 
-				disclaimor_url="disclaimer.htm";
+				disclaimer_url="disclaimer.htm";
 				FAQ_url="FAQ.htm";
 				contactUs_url="contact.htm";
 				AboutUs_url="aboutus.htm";
@@ -82,7 +82,7 @@ namespace com.entree.elrono.Home  {
 				welcomeImg="home_netv_1.png";
 			}else if(sysUtil.currLang.Equals("TC")){
 			
-				disclaimor_url="disclaimer_tc.htm";
+				disclaimer_url="disclaimer_tc.htm";
 				FAQ_url="FAQ_tc.htm";
 				contactUs_url="contact_tc.htm";
 				AboutUs_url="aboutus_tc.htm";
@@ -104,7 +104,7 @@ namespace com.entree.elrono.Home  {
 			
 			}else{
 				
-				disclaimor_url="disclaimer_sc.htm";
+				disclaimer_url="disclaimer_sc.htm";
 				FAQ_url="FAQ_sc.htm";
 				contactUs_url="contact_sc.htm";
 				AboutUs_url="aboutus_sc.htm";
@@ -141,7 +141,7 @@ namespace com.entree.elrono.Home  {
 
 
 			//set user group access right for this user
-			string UID=ocm.Session("groupid");
+			string groupId=ocm.Session("groupid");
 
 
 			//set Link1 <Field>
@@ -153,7 +153,7 @@ namespace com.entree.elrono.Home  {
 			strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left height=3 colspan=2 bgcolor=\"#F5F5F5\" style=\"font-size:14px;font-weight:bold;\">"+trans.getValue("home","Quick Function")+"</TD></TR>";	
 			// This one group ID hides the non-tradable reform, analyst and sector links; company
 			// and symbol search are shown to every group.
-			if(!UID.Equals("e482ecef965a4561b3f6dc94233687fc")){
+			if(!groupId.Equals("e482ecef965a4561b3f6dc94233687fc")){
 				db.Execute("select objid from _en_application where description='Non Tradable Share Reform'");
 				// The result of next() is not checked, so with no matching application row objid
 				// is read from an empty result.
@@ -162,7 +162,7 @@ namespace com.entree.elrono.Home  {
 				strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:nontradeLink('"+db.rs("objid")+"')\" class=bls><font color=#B6002A><b>"+trans.getValue("home","View Non-tradable Share Reform")+"</b></font></A></TD></TR>";	
 			}
 
-			if(!UID.Equals("e482ecef965a4561b3f6dc94233687fc")){
+			if(!groupId.Equals("e482ecef965a4561b3f6dc94233687fc")){
 				strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left width=8><IMG height=10 alt=\"\" src=\"../images/dalrerel/bullet2.png\" align=\"top\" ></TD>";
 				strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:analystLink()\" class=bls>"+trans.getValue("home","Search By Analyst")+"</A></TD></TR>";	
 			}
@@ -170,7 +170,7 @@ namespace com.entree.elrono.Home  {
 			strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left width=8><IMG height=10 alt=\"\" src=\"../images/dalrerel/bullet2.png\" align=\"top\" ></TD>";
 			strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:companyLink()\" class=bls>"+trans.getValue("home","Search By Company")+"</A></TD></TR>";
 
-			if(!UID.Equals("e482ecef965a4561b3f6dc94233687fc")){
+			if(!groupId.Equals("e482ecef965a4561b3f6dc94233687fc")){
 				strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left width=8><IMG height=10 alt=\"\" src=\"../images/dalrerel/bullet2.png\" align=\"top\" ></TD>";
 				strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:industryLink()\" class=bls>"+trans.getValue("home","Search By Sector")+"</A></TD></TR>";	
 			}
@@ -191,7 +191,7 @@ namespace com.entree.elrono.Home  {
 			}
 
 			strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left width=8><IMG height=10 alt=\"\" src=\"../images/dalrerel/bullet2.png\" align=\"top\" ></TD>";
-			strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:htmlpopup('"+disclaimor_url+"')\" class=bls>"+trans.getValue("home","disclaimer")+"</A></TD></TR>";	
+			strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:htmlpopup('"+disclaimer_url+"')\" class=bls>"+trans.getValue("home","disclaimer")+"</A></TD></TR>";	
 
 			strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left width=8><IMG height=10 alt=\"\" src=\"../images/dalrerel/bullet2.png\" align=\"top\" ></TD>";
 			strLink1Block+="<TD vAlign=top align=left><A href=\"javascript:htmlpopup('"+privacy_url+"')\" class=bls>"+trans.getValue("home","privacy")+"</A></TD></TR>";
@@ -219,16 +219,16 @@ namespace com.entree.elrono.Home  {
 					// a non-zero count can still give a heading with no links.
 					db.Execute("select link_id from ewpi_homelink where type='LEFT' and active='Y' order by sort_order");
 					while(db.next()){
-						sqeuence.Add(db.rs("link_id"));
+						sequence.Add(db.rs("link_id"));
 					}
 				
 
 					strLink1Block+="<TR class=bls_tr><TD vAlign=top align=left height=3 colspan=2 bgcolor=\"#F5F5F5\" style=\"font-size:14px;font-weight:bold;\">"+trans.getValue("home","Useful Link")+"</TD></TR>";
-					for(int x=0;x<sqeuence.Count;x++){
+					for(int x=0;x<sequence.Count;x++){
 						link_detail="";
 						// Each link is fetched again by ID to keep sort_order; the title column
 						// holds a rich-text ID, not the display text.
-						db.Execute("select "+title+" , "+link+" from ewpi_homelink where type='LEFT' and active='Y' and link_id='"+SqlText(sqeuence[x])+"'");				
+						db.Execute("select "+title+" , "+link+" from ewpi_homelink where type='LEFT' and active='Y' and link_id='"+SqlText(sequence[x])+"'");				
 						if(db.next()){
 
 							// A second DB object is needed because db still holds the link row

@@ -26,12 +26,11 @@ namespace com.entree.elrono.Home
 			translation trans=new translation(ocm,db);
 			DB db1=new DB(ocm);
 
-			string uid=ocm.Session("UID");
 			string link="";
 			string title="";
 			string link_detail="";
 
-			ArrayList sqeuence=new ArrayList(); 
+			ArrayList sequence=new ArrayList(); 
 
 			//column names by language
 			if(sysUtil.currLang.Equals("E")){
@@ -67,15 +66,15 @@ namespace com.entree.elrono.Home
 			if(icnt>0){
 				db.Execute("select link_id from ewpi_homelink where type='Upper-Right' and active='Y' order by sort_order");
 				while(db.next()){
-					sqeuence.Add(db.rs(1));
+					sequence.Add(db.rs(1));
 				}
 				strLink2Block=strLink2Block+"<TR class=bls_tr><TD vAlign=top align=left height=3 colspan=2 bgcolor=\"#F5F5F5\">"+trans.getValue("home","News")+"</TD></TR>";
 				strLink2Block+="<TR class=bls_tr><TD vAlign=top align=left height=3>";
-				for(int x=0;x<sqeuence.Count;x++){
+				for(int x=0;x<sequence.Count;x++){
 					link_detail="";
 					// Each ID is reloaded in sort order; the title column holds an _en_richtext ID
 					// used to get the shown text.
-					db.Execute("select "+title+" , "+link+" from ewpi_homelink where type='Upper-Right' and active='Y' and link_id='"+SqlText(sqeuence[x])+"'");				
+					db.Execute("select "+title+" , "+link+" from ewpi_homelink where type='Upper-Right' and active='Y' and link_id='"+SqlText(sequence[x])+"'");				
 					if(db.next()){
 
 						// db1 is separate so the outer row in db stays readable.
@@ -99,7 +98,7 @@ namespace com.entree.elrono.Home
 
 
 			// Reused list must be emptied or Upper-Right IDs would repeat in the Links table.
-			sqeuence.Clear();
+			sequence.Clear();
 
 			db.Execute("select count(*) from ewpi_homelink where type='Lower-Right' and active='Y'");
 			icnt=0;
@@ -111,14 +110,14 @@ namespace com.entree.elrono.Home
 			if(icnt>0){
 				db.Execute("select link_id from ewpi_homelink where type='Lower-Right' and active='Y' order by sort_order");
 				while(db.next()){
-					sqeuence.Add(db.rs(1));
+					sequence.Add(db.rs(1));
 				}
 				strLink2Block+="<TR class=bls_tr><TD vAlign=top align=left height=3 colspan=2 bgcolor=\"#F5F5F5\">"+trans.getValue("home","Links")+"</TD></TR>";
 
 
-				for(int x=0;x<sqeuence.Count;x++){
+				for(int x=0;x<sequence.Count;x++){
 					link_detail="";
-					db.Execute("select "+title+" , "+link+" from ewpi_homelink where type='Lower-Right' and active='Y' and link_id='"+SqlText(sqeuence[x])+"'");				
+					db.Execute("select "+title+" , "+link+" from ewpi_homelink where type='Lower-Right' and active='Y' and link_id='"+SqlText(sequence[x])+"'");				
 					if(db.next()){
 
 						db1.Execute("select text from _en_richtext where id='"+SqlText(db.rs(title))+"'");
